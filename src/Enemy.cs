@@ -116,9 +116,9 @@ namespace Shmup
 				lives = 10;
 				score = 150;
 				ys = 2;
-				// initX is still zero here, so the comparison is always true and adds 1; with
-				// rand.Next(20) giving 0 to 19 the result spans -0.25 to 0.7.
-				xs = ((-1 + rand.Next(20) * 0.1) - 0.5 + System.Convert.ToInt16(initX < 120) * 1) * 0.5;
+				// A parachute spawned left of centre drifts right and one on the right drifts left;
+				// with rand.Next(20) giving 0 to 19 the result spans -0.75 to 0.2, plus 0.5 on the left.
+				xs = ((-1 + rand.Next(20) * 0.1) - 0.5 + System.Convert.ToInt16(Xpos < 120) * 1) * 0.5;
 				Expl = 0;
 				r = rand.Next(10);
 				maxframe = 3;

@@ -5,7 +5,7 @@ namespace Shmup
 	//This class is for the explosions last seen when an enemy is about to die.
 	class Explosion
 	{
-		int width;
+		public int width;
 		public int frame = 0;
 		double realframe = 0;
 		int maxframe = 0;

@@ -43,6 +43,35 @@ namespace Shmup
         static Random master = new Random(0);
 
         public static List<Player> players = new List<Player>();
+        public static List<Enemy> enemies = new List<Enemy>();
+        static List<Explosion> explosions = new List<Explosion>();
+        static List<Particle> particles = new List<Particle>();
+        static List<Shard> shards = new List<Shard>();
+        public static List<Text> texts = new List<Text>();
+        static List<Text> hud = new List<Text>();
+
+        public static int levelTimer = 0;
+        static int spawnIndex = 0;
+        // Counts the ticks of GAME OVER or of the ending before the game starts again.
+        static int endTimer = 0;
+
+        // Each level's spawns as (tick, type, x, y, power-up); x and y are the enemy's centre.
+        static readonly int[][] spawns =
+        {
+            new int[]
+            {
+                60, 0, 60, -12, -1,   80, 0, 180, -12, -1,   100, 0, 120, -12, -1,
+                240, 2, 40, -8, -1,   260, 2, 200, -8, -1,   280, 2, 120, -8, -1,
+                420, 5, 60, -12, -1,   440, 5, 180, -12, -1,
+                600, 1, 120, -24, -1,
+                840, 4, 60, -12, -1,   860, 4, 180, -12, -1,
+                1020, 0, 40, -12, -1,   1040, 0, 100, -12, -1,   1060, 0, 160, -12, -1,   1080, 0, 220, -12, -1,
+                1260, 2, 80, -8, -1,   1280, 2, 160, -8, -1,   1300, 5, 120, -12, -1,
+                1500, 1, 60, -24, -1,   1560, 1, 180, -24, -1,
+                1800, 4, 120, -12, -1,   1820, 5, 40, -12, -1,   1840, 5, 200, -12, -1,
+                2000, 0, 80, -12, -1,   2020, 0, 160, -12, -1,   2040, 2, 120, -8, -1,
+            },
+        };
 
         static Surface screen;
 
@@ -99,14 +128,40 @@ namespace Shmup
         public static void StartGame()
         {
             master = new Random(0);
+            level = 1;
+            levelTimer = 0;
+            spawnIndex = 0;
+            endTimer = 0;
             proj.Clear();
+            enemies.Clear();
+            explosions.Clear();
+            particles.Clear();
+            shards.Clear();
+            texts.Clear();
             players.Clear();
             players.Add(new Player(0));
+            hud.Clear();
+            foreach (Player pl in players)
+            {
+                hud.Add(new Text("", pl.id * 128, 306, 0));
+                texts.Add(hud[hud.Count - 1]);
+            }
+            texts.Add(new Text("STAGE " + level, 88, 140, 180));
         }
 
         //-------------------------------------------------------------------------------
         public static void Update()
         {
+            levelTimer++;
+            while (spawnIndex < spawns[level - 1].Length && spawns[level - 1][spawnIndex] <= levelTimer)
+            {
+                int[] t = spawns[level - 1];
+                enemies.Add(new Enemy(t[spawnIndex + 1], t[spawnIndex + 2], t[spawnIndex + 3], t[spawnIndex + 4]));
+                spawnIndex += 5;
+            }
+
+            // Enemies aim at the first player still in the game.
+            Player target = players.Find(pl => pl.lives >= 0) ?? players[0];
             foreach (Player pl in players)
             {
                 pl.Update(false, players.Count);
@@ -114,9 +169,93 @@ namespace Shmup
                     StaticProcreate(0, pl.X + 9, pl.Y - 8, 90, 8, pl.id);
             }
 
+            foreach (Enemy e in enemies)
+            {
+                e.Update(target.X + 9, target.Y + 9);
+                if (e.shoot != 0)
+                    StaticProcreate(e.shoot, e.X + e.proX, e.Y + e.proY, e.projdir, e.projspeed, 2);
+            }
+
             foreach (Projectile p in proj)
+            {
                 p.Update();
+                if (p.type >= 4 || p.delete)
+                    continue;
+                Enemy e = enemies.Find(en => en.lives > 0 && !en.delete && en.CheckCollision(p.X, p.Y, p.width, p.height));
+                if (e != null)
+                    Hit(e, p);
+            }
+
+            foreach (Player pl in players)
+            {
+                // Only the middle 6x6 of the 18x18 ship can be hit, and only once it is in play.
+                int hx = pl.X + 6, hy = pl.Y + 6;
+                if (pl.deathtimer == 0 && (proj.Exists(p => p.type >= 4 && Overlap(p.X, p.Y, p.width, p.height, hx, hy, 6, 6))
+                    || enemies.Exists(e => e.lives > 0 && !e.delete && e.CheckCollision(hx, hy, 6, 6))))
+                {
+                    pl.lives--;
+                    explosions.Add(new Explosion(1, pl.X + 9, pl.Y + 9, 1));
+                    // Below 0 lives the player is out until an extra life brings it back.
+                    pl.deathtimer = pl.lives < 0 ? int.MaxValue : 240;
+                }
+            }
+
+            foreach (Explosion x in explosions)
+                x.Update();
+            foreach (Particle x in particles)
+                x.Update();
+            foreach (Shard x in shards)
+                x.Update();
+            foreach (Player pl in players)
+                hud[pl.id].text = (pl.id + 1) + "P " + pl.Score + " L" + Math.Max(pl.lives, 0);
+            foreach (Text x in texts)
+                x.Update();
+
             proj.RemoveAll(p => p.delete);
+            enemies.RemoveAll(e => e.delete && e.deathTimer == 0);
+            explosions.RemoveAll(x => x.delete);
+            particles.RemoveAll(x => x.delete);
+            shards.RemoveAll(x => x.delete);
+            texts.RemoveAll(x => x.delete);
+
+            if (endTimer == 0 && players.TrueForAll(pl => pl.lives < 0))
+            {
+                endTimer = 1;
+                texts.Add(new Text("GAME OVER", 84, 140, 0));
+            }
+            if (endTimer > 0 && ++endTimer > 240)
+                StartGame();
+        }
+
+        /// <summary>
+        /// A player shot that hits a living enemy; the shot that takes it to 0 lives scores for its shooter.
+        /// </summary>
+        static void Hit(Enemy e, Projectile p)
+        {
+            e.lives -= p.damage;
+            e.hit = 3;
+            PlaySound(sfxEnemyhit);
+            p.delete = true;
+            explosions.Add(new Explosion(2, p.X + p.width / 2, p.Y, 1));
+            for (int i = 0; i < 3; i++)
+                particles.Add(new Particle(p.X + p.width / 2, p.Y, 60 + i * 30, 2, 0, Color.Orange));
+            if (e.lives > 0)
+                return;
+
+            foreach (Player pl in players)
+                if (pl.id == p.shooter)
+                    pl.Score += e.score;
+            int cx = e.X + e.width / 2, cy = e.Y + e.height / 2;
+            explosions.Add(new Explosion(e.Expl, cx, cy, 1));
+            for (int i = 0; i < 6; i++)
+                shards.Add(new Shard(cx, cy, i * 60, 1.5, 0, 3));
+            if (!e.boss)
+                e.delete = true;
+        }
+
+        static bool Overlap(int x1, int y1, int w1, int h1, int x2, int y2, int w2, int h2)
+        {
+            return x1 + w1 > x2 && x1 < x2 + w2 && y1 + h1 > y2 && y1 < y2 + h2;
         }
 
         //-------------------------------------------------------------------------------
@@ -125,20 +264,37 @@ namespace Shmup
             screen.Fill(Color.Black);
 
             List<Drawable> list = new List<Drawable>();
-            list.AddRange(players);
+            list.AddRange(players.FindAll(pl => pl.lives >= 0 && pl.visible));
+            list.AddRange(enemies);
             list.AddRange(proj);
+            list.AddRange(shards.FindAll(x => x.visible));
             list.Sort(new SortDrawable());
             foreach (Drawable d in list)
             {
                 Player pl = d as Player;
-                if (pl != null && pl.visible)
+                if (pl != null)
                     Box(pl.X, pl.Y, 18, 18, pl.id == 0 ? Color.DeepSkyBlue : Color.LimeGreen);
+                Enemy e = d as Enemy;
+                if (e != null)
+                    Box(e.X, e.Y, e.width, e.height, e.hit > 0 ? Color.White : Color.Firebrick);
                 Projectile p = d as Projectile;
                 if (p != null)
                     Box(p.X, p.Y, p.width, p.height, p.type < 4 ? Color.Yellow : Color.Magenta);
+                Shard sh = d as Shard;
+                if (sh != null)
+                    Box(sh.X, sh.Y - (int)sh.height, 3, 3, Color.Gray);
             }
+            foreach (Explosion x in explosions)
+                Box(x.X, x.Y, x.width * x.Dubble, x.width * x.Dubble, Color.DarkOrange);
+            foreach (Particle x in particles)
+                Box(x.X, x.Y, x.size, x.size, x.color);
 
             Box(0, 300, 240, 20, Color.DimGray);
+            // Each glyph is a blank 8x8 cell; spaces are left out so words stand apart.
+            foreach (Text t in texts)
+                for (int i = 0; i < t.text.Length; i++)
+                    if (t.text[i] != ' ')
+                        Box(t.X + t.TX[i], t.Y, 7, 7, Color.White);
             screen.Update();
         }
 
