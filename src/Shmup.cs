@@ -47,6 +47,7 @@ namespace Shmup
         static List<Explosion> explosions = new List<Explosion>();
         static List<Particle> particles = new List<Particle>();
         static List<Shard> shards = new List<Shard>();
+        public static List<Powerup> powerups = new List<Powerup>();
         public static List<Text> texts = new List<Text>();
         static List<Text> hud = new List<Text>();
 
@@ -60,15 +61,15 @@ namespace Shmup
         {
             new int[]
             {
-                60, 0, 60, -12, -1,   80, 0, 180, -12, -1,   100, 0, 120, -12, -1,
+                60, 0, 60, -12, -1,   80, 0, 180, -12, -1,   100, 0, 120, -12, 1,
                 240, 2, 40, -8, -1,   260, 2, 200, -8, -1,   280, 2, 120, -8, -1,
-                420, 5, 60, -12, -1,   440, 5, 180, -12, -1,
+                420, 5, 60, -12, -1,   440, 5, 180, -12, 2,
                 600, 1, 120, -24, -1,
-                840, 4, 60, -12, -1,   860, 4, 180, -12, -1,
+                840, 4, 60, -12, -1,   860, 4, 180, -12, 3,
                 1020, 0, 40, -12, -1,   1040, 0, 100, -12, -1,   1060, 0, 160, -12, -1,   1080, 0, 220, -12, -1,
-                1260, 2, 80, -8, -1,   1280, 2, 160, -8, -1,   1300, 5, 120, -12, -1,
+                1260, 2, 80, -8, -1,   1280, 2, 160, -8, -1,   1300, 5, 120, -12, 1,
                 1500, 1, 60, -24, -1,   1560, 1, 180, -24, -1,
-                1800, 4, 120, -12, -1,   1820, 5, 40, -12, -1,   1840, 5, 200, -12, -1,
+                1800, 4, 120, -12, -1,   1820, 5, 40, -12, -1,   1840, 5, 200, -12, 2,
                 2000, 0, 80, -12, -1,   2020, 0, 160, -12, -1,   2040, 2, 120, -8, -1,
             },
         };
@@ -137,6 +138,7 @@ namespace Shmup
             explosions.Clear();
             particles.Clear();
             shards.Clear();
+            powerups.Clear();
             texts.Clear();
             players.Clear();
             players.Add(new Player(0));
@@ -167,6 +169,14 @@ namespace Shmup
                 pl.Update(false, players.Count);
                 if (pl.shoot)
                     StaticProcreate(0, pl.X + 9, pl.Y - 8, 90, 8, pl.id);
+                foreach (Option o in pl.option)
+                {
+                    if (!o.shoot)
+                        continue;
+                    Projectile p = StaticProcreate(o.weapon, o.X + 3, o.Y, 90, 8, pl.id);
+                    if (o.weapon == 3)
+                        p.target = Nearest(o.X, o.Y);
+                }
             }
 
             foreach (Enemy e in enemies)
@@ -198,6 +208,14 @@ namespace Shmup
                     // Below 0 lives the player is out until an extra life brings it back.
                     pl.deathtimer = pl.lives < 0 ? int.MaxValue : 240;
                 }
+                foreach (Powerup u in powerups)
+                {
+                    if (pl.deathtimer == 0 && !u.delete && Overlap(u.X, u.Y, 12, 12, pl.X, pl.Y, 18, 18))
+                    {
+                        pl.AddOption(u.type);
+                        u.delete = true;
+                    }
+                }
             }
 
             foreach (Explosion x in explosions)
@@ -205,6 +223,8 @@ namespace Shmup
             foreach (Particle x in particles)
                 x.Update();
             foreach (Shard x in shards)
+                x.Update();
+            foreach (Powerup x in powerups)
                 x.Update();
             foreach (Player pl in players)
                 hud[pl.id].text = (pl.id + 1) + "P " + pl.Score + " L" + Math.Max(pl.lives, 0);
@@ -216,6 +236,7 @@ namespace Shmup
             explosions.RemoveAll(x => x.delete);
             particles.RemoveAll(x => x.delete);
             shards.RemoveAll(x => x.delete);
+            powerups.RemoveAll(x => x.delete);
             texts.RemoveAll(x => x.delete);
 
             if (endTimer == 0 && players.TrueForAll(pl => pl.lives < 0))
@@ -249,8 +270,29 @@ namespace Shmup
             explosions.Add(new Explosion(e.Expl, cx, cy, 1));
             for (int i = 0; i < 6; i++)
                 shards.Add(new Shard(cx, cy, i * 60, 1.5, 0, 3));
+            if (e.powerup >= 0)
+                powerups.Add(new Powerup(e.powerup, cx - 6, cy - 6));
             if (!e.boss)
                 e.delete = true;
+        }
+
+        /// <summary>
+        /// The living enemy closest to a point, or null when there is none.
+        /// </summary>
+        static Enemy Nearest(int x, int y)
+        {
+            Enemy nearest = null;
+            double best = double.MaxValue;
+            foreach (Enemy e in enemies)
+            {
+                double d = Math.Pow(e.X + e.width / 2 - x, 2) + Math.Pow(e.Y + e.height / 2 - y, 2);
+                if (e.lives > 0 && !e.delete && d < best)
+                {
+                    best = d;
+                    nearest = e;
+                }
+            }
+            return nearest;
         }
 
         static bool Overlap(int x1, int y1, int w1, int h1, int x2, int y2, int w2, int h2)
@@ -288,6 +330,13 @@ namespace Shmup
                 Box(x.X, x.Y, x.width * x.Dubble, x.width * x.Dubble, Color.DarkOrange);
             foreach (Particle x in particles)
                 Box(x.X, x.Y, x.size, x.size, x.color);
+            foreach (Powerup x in powerups)
+                if (x.visible)
+                    Box(x.X, x.Y, 12, 12, Color.SpringGreen);
+            foreach (Player pl in players)
+                if (pl.lives >= 0)
+                    foreach (Option o in pl.option)
+                        Box(o.X, o.Y, 6, 8, Color.LightSkyBlue);
 
             Box(0, 300, 240, 20, Color.DimGray);
             // Each glyph is a blank 8x8 cell; spaces are left out so words stand apart.

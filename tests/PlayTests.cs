@@ -20,11 +20,11 @@ namespace Shmup
         }
 
         // Steps with the level's own enemies, all but keep, and their shots taken away each tick.
-        internal static void StepAlone(int ticks, Enemy keep = null)
+        internal static void StepAlone(int ticks, params Enemy[] keep)
         {
             for (int i = 0; i < ticks; i++)
             {
-                Shmup.enemies.RemoveAll(e => e != keep);
+                Shmup.enemies.RemoveAll(e => Array.IndexOf(keep, e) < 0);
                 Shmup.proj.RemoveAll(p => p.type >= 4);
                 Shmup.Update();
             }
