@@ -52,6 +52,11 @@ namespace Shmup
         static List<Text> hud = new List<Text>();
 
         public static int levelTimer = 0;
+        public static bool levelclear = false;
+        public static List<Wall> walls = new List<Wall>();
+        static List<BGmisc> bgmisc = new List<BGmisc>();
+        // The position that enemies and their homing shots aim at.
+        static int targetX, targetY;
         static int spawnIndex = 0;
         // Counts the ticks of GAME OVER or of the ending before the game starts again.
         static int endTimer = 0;
@@ -71,6 +76,55 @@ namespace Shmup
                 1500, 1, 60, -24, -1,   1560, 1, 180, -24, -1,
                 1800, 4, 120, -12, -1,   1820, 5, 40, -12, -1,   1840, 5, 200, -12, 2,
                 2000, 0, 80, -12, -1,   2020, 0, 160, -12, -1,   2040, 2, 120, -8, -1,
+                2400, 3, 120, -26, -1,
+            },
+            new int[]
+            {
+                60, 0, 80, -12, -1,   90, 0, 160, -12, -1,
+                240, 2, 90, -8, -1,   260, 2, 150, -8, 1,
+                420, 5, 80, -12, -1,   440, 5, 160, -12, -1,
+                620, 1, 120, -24, 2,
+                900, 4, 90, -12, -1,   920, 4, 150, -12, -1,
+                1100, 0, 70, -12, -1,   1120, 0, 120, -12, -1,   1140, 0, 170, -12, -1,
+                1340, 2, 100, -8, -1,   1360, 2, 140, -8, 3,   1380, 5, 120, -12, -1,
+                1600, 1, 100, -24, -1,   1660, 1, 140, -24, -1,
+                1900, 4, 120, -12, -1,   1920, 0, 80, -12, -1,   1940, 0, 160, -12, -1,
+                2400, 6, 120, -20, -1,
+            },
+            new int[]
+            {
+                60, 4, 60, -12, -1,   80, 4, 180, -12, -1,
+                240, 0, 40, -12, -1,   260, 0, 120, -12, 1,   280, 0, 200, -12, -1,
+                440, 1, 60, -24, -1,   500, 1, 180, -24, -1,
+                760, 2, 40, -8, -1,   780, 2, 120, -8, -1,   800, 2, 200, -8, 2,
+                1000, 5, 40, -12, -1,   1020, 5, 120, -12, -1,   1040, 5, 200, -12, -1,
+                1260, 4, 120, -12, 3,   1280, 0, 60, -12, -1,   1300, 0, 180, -12, -1,
+                1560, 1, 120, -24, -1,
+                1800, 2, 60, -8, -1,   1820, 2, 180, -8, -1,   1840, 4, 40, -12, -1,   1860, 4, 200, -12, -1,
+                2400, 7, 120, -12, -1,
+            },
+            new int[]
+            {
+                60, 5, 40, -12, -1,   80, 5, 120, -12, -1,   100, 5, 200, -12, 2,
+                300, 1, 60, -24, -1,   340, 1, 180, -24, -1,
+                600, 0, 40, -12, -1,   620, 0, 100, -12, -1,   640, 0, 160, -12, -1,   660, 0, 220, -12, 1,
+                860, 4, 60, -12, -1,   880, 4, 120, -12, -1,   900, 4, 180, -12, -1,
+                1120, 2, 40, -8, -1,   1140, 2, 120, -8, 3,   1160, 2, 200, -8, -1,
+                1400, 1, 120, -24, -1,   1460, 5, 40, -12, -1,   1480, 5, 200, -12, -1,
+                1700, 0, 60, -12, -1,   1720, 0, 180, -12, -1,   1740, 4, 120, -12, -1,
+                2400, 8, 120, 64, -1,
+            },
+            new int[]
+            {
+                60, 1, 60, -24, -1,   100, 1, 180, -24, 1,
+                360, 4, 40, -12, -1,   380, 4, 120, -12, -1,   400, 4, 200, -12, -1,
+                600, 0, 40, -12, -1,   620, 0, 100, -12, -1,   640, 0, 160, -12, -1,   660, 0, 220, -12, -1,
+                860, 5, 60, -12, -1,   880, 5, 120, -12, 2,   900, 5, 180, -12, -1,
+                1100, 2, 40, -8, -1,   1120, 2, 100, -8, -1,   1140, 2, 160, -8, -1,   1160, 2, 220, -8, -1,
+                1400, 1, 60, -24, -1,   1440, 1, 180, -24, 3,   1500, 4, 120, -12, -1,
+                1760, 0, 80, -12, -1,   1780, 0, 160, -12, -1,   1800, 5, 40, -12, -1,   1820, 5, 200, -12, -1,
+                // The minions only fire from x 8, 55, 164 and 211.
+                2400, 9, 19, -69, -1,   2400, 9, 66, -69, -1,   2400, 9, 175, -69, -1,   2400, 9, 222, -69, -1,
             },
         };
 
@@ -113,6 +167,8 @@ namespace Shmup
         public static Projectile StaticProcreate(int type, double x, double y, double angle, double speed, int shooter)
         {
             Projectile p = new Projectile(type, x, y, angle, speed, shooter);
+            p.playerTargetX = targetX;
+            p.playerTargetY = targetY;
             proj.Add(p);
             return p;
         }
@@ -129,12 +185,7 @@ namespace Shmup
         public static void StartGame()
         {
             master = new Random(0);
-            level = 1;
-            levelTimer = 0;
-            spawnIndex = 0;
             endTimer = 0;
-            proj.Clear();
-            enemies.Clear();
             explosions.Clear();
             particles.Clear();
             shards.Clear();
@@ -148,6 +199,32 @@ namespace Shmup
                 hud.Add(new Text("", pl.id * 128, 306, 0));
                 texts.Add(hud[hud.Count - 1]);
             }
+            StartLevel(1);
+        }
+
+        /// <summary>
+        /// Players still in the game enter again from the bottom, keeping their drones.
+        /// </summary>
+        public static void StartLevel(int n)
+        {
+            level = n;
+            levelTimer = 0;
+            spawnIndex = 0;
+            BGY = 0;
+            levelclear = false;
+            proj.Clear();
+            enemies.Clear();
+            walls.Clear();
+            bgmisc.Clear();
+            foreach (Player pl in players)
+            {
+                pl.goforward = false;
+                if (pl.lives >= 0)
+                {
+                    pl.notdead = true;
+                    pl.deathtimer = 240;
+                }
+            }
             texts.Add(new Text("STAGE " + level, 88, 140, 180));
         }
 
@@ -155,6 +232,23 @@ namespace Shmup
         public static void Update()
         {
             levelTimer++;
+            BGY++;
+            if (levelTimer % 40 == 0)
+                bgmisc.Add(new BGmisc(getNewRandomSeed()));
+            foreach (BGmisc b in bgmisc)
+                b.delete = ++b.y > 300;
+            // Level 2 runs between two columns of wall tiles, added above the top as it scrolls.
+            if (level == 2)
+            {
+                double top = walls.Count == 0 ? 300 : walls[walls.Count - 1].y;
+                for (; top + BGY > -28; top -= 28)
+                {
+                    walls.Add(new Wall(0, top - 28));
+                    walls.Add(new Wall(6, top - 28));
+                }
+                foreach (Wall w in walls)
+                    w.delete = w.y + BGY > 300;
+            }
             while (spawnIndex < spawns[level - 1].Length && spawns[level - 1][spawnIndex] <= levelTimer)
             {
                 int[] t = spawns[level - 1];
@@ -164,9 +258,11 @@ namespace Shmup
 
             // Enemies aim at the first player still in the game.
             Player target = players.Find(pl => pl.lives >= 0) ?? players[0];
+            targetX = target.X + 9;
+            targetY = target.Y + 9;
             foreach (Player pl in players)
             {
-                pl.Update(false, players.Count);
+                pl.Update(levelclear, players.Count);
                 if (pl.shoot)
                     StaticProcreate(0, pl.X + 9, pl.Y - 8, 90, 8, pl.id);
                 foreach (Option o in pl.option)
@@ -181,13 +277,15 @@ namespace Shmup
 
             foreach (Enemy e in enemies)
             {
-                e.Update(target.X + 9, target.Y + 9);
+                e.Update(targetX, targetY);
                 if (e.shoot != 0)
                     StaticProcreate(e.shoot, e.X + e.proX, e.Y + e.proY, e.projdir, e.projspeed, 2);
             }
 
-            foreach (Projectile p in proj)
+            // Type 8 shots drop new ones into proj as they update.
+            for (int i = 0; i < proj.Count; i++)
             {
+                Projectile p = proj[i];
                 p.Update();
                 if (p.type >= 4 || p.delete)
                     continue;
@@ -201,7 +299,9 @@ namespace Shmup
                 // Only the middle 6x6 of the 18x18 ship can be hit, and only once it is in play.
                 int hx = pl.X + 6, hy = pl.Y + 6;
                 if (pl.deathtimer == 0 && (proj.Exists(p => p.type >= 4 && Overlap(p.X, p.Y, p.width, p.height, hx, hy, 6, 6))
-                    || enemies.Exists(e => e.lives > 0 && !e.delete && e.CheckCollision(hx, hy, 6, 6))))
+                    || enemies.Exists(e => e.lives > 0 && !e.delete && e.CheckCollision(hx, hy, 6, 6))
+                    || walls.Exists(w => w.CheckCollision(hx, hy - BGY, 6, 6))
+                    || enemies.Exists(e => e.tentacles.Exists(t => t.GetSubSegments().Exists(g => g.visibleAndLethal && Overlap(g.X, g.Y, 22, 22, hx, hy, 6, 6))))))
                 {
                     pl.lives--;
                     explosions.Add(new Explosion(1, pl.X + 9, pl.Y + 9, 1));
@@ -231,8 +331,22 @@ namespace Shmup
             foreach (Text x in texts)
                 x.Update();
 
+            // A boss is finished once its own countdown takes it to -240 lives.
+            foreach (Enemy e in enemies)
+            {
+                if (e.boss && e.lives <= -240)
+                {
+                    e.delete = true;
+                    e.deathTimer = 0;
+                    for (int i = 0; i < 4; i++)
+                        explosions.Add(new Explosion(1, e.X + e.width * i / 3, e.Y + e.height / 2, 2));
+                }
+            }
+
             proj.RemoveAll(p => p.delete);
             enemies.RemoveAll(e => e.delete && e.deathTimer == 0);
+            walls.RemoveAll(x => x.delete);
+            bgmisc.RemoveAll(x => x.delete);
             explosions.RemoveAll(x => x.delete);
             particles.RemoveAll(x => x.delete);
             shards.RemoveAll(x => x.delete);
@@ -243,6 +357,25 @@ namespace Shmup
             {
                 endTimer = 1;
                 texts.Add(new Text("GAME OVER", 84, 140, 0));
+            }
+            else if (!levelclear && spawnIndex == spawns[level - 1].Length && enemies.Count == 0)
+            {
+                levelclear = true;
+                foreach (Player pl in players)
+                {
+                    pl.goforward = true;
+                    pl.goforwardEnding = level == spawns.Length;
+                }
+            }
+            else if (levelclear && endTimer == 0 && players.TrueForAll(pl => pl.lives < 0 || pl.Y < -40))
+            {
+                if (level < spawns.Length)
+                    StartLevel(level + 1);
+                else
+                {
+                    endTimer = 1;
+                    texts.Add(new Text("CONGRATULATIONS", 60, 140, 0));
+                }
             }
             if (endTimer > 0 && ++endTimer > 240)
                 StartGame();
@@ -305,11 +438,24 @@ namespace Shmup
         {
             screen.Fill(Color.Black);
 
+            foreach (BGmisc b in bgmisc)
+                Box(b.X, (int)b.y, 16, 16, Color.FromArgb(24, 32, 48));
+            foreach (Enemy e in enemies)
+            {
+                foreach (BossNeck n in e.neck)
+                    Box(n.X, n.Y - n.altitude, 26, 20, Color.DarkRed);
+                foreach (BossTentacle t in e.tentacles)
+                    foreach (BossTentacle g in t.GetSubSegments())
+                        if (g.visibleAndLethal)
+                            Box(g.X, g.Y, 22, 22, Color.Purple);
+            }
+
             List<Drawable> list = new List<Drawable>();
             list.AddRange(players.FindAll(pl => pl.lives >= 0 && pl.visible));
             list.AddRange(enemies);
             list.AddRange(proj);
             list.AddRange(shards.FindAll(x => x.visible));
+            list.AddRange(walls);
             list.Sort(new SortDrawable());
             foreach (Drawable d in list)
             {
@@ -322,6 +468,9 @@ namespace Shmup
                 Projectile p = d as Projectile;
                 if (p != null)
                     Box(p.X, p.Y, p.width, p.height, p.type < 4 ? Color.Yellow : Color.Magenta);
+                Wall w = d as Wall;
+                if (w != null)
+                    Box(w.X, (int)w.y + BGY, Wall.width, Wall.height, Color.SlateGray);
                 Shard sh = d as Shard;
                 if (sh != null)
                     Box(sh.X, sh.Y - (int)sh.height, 3, 3, Color.Gray);

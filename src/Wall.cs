@@ -10,8 +10,8 @@ namespace Shmup
     {
         public int X;
         public double y;
-        const int width = 40;
-        const int height = 28;
+        public const int width = 40;
+        public const int height = 28;
         public override int drawDepth
         {
             get { return (int)(300 - (y + Shmup.BGY) - 88) + 135; }
