@@ -130,6 +130,19 @@ namespace Shmup
 
         static Surface screen;
 
+        const int INTRO = 0, TITLE = 1, GAME = 2;
+        static int mode = INTRO;
+        // Ticks since the intro, the title or the game began.
+        public static int timer = 0;
+        // Keys pressed since the last tick.
+        static List<int> pressed = new List<int>();
+        static List<IntroShip> introShips = new List<IntroShip>();
+        static List<IntroPilot> pilots = new List<IntroPilot>();
+        static Text cursor;
+        static int choice = 0;
+        public static bool demo = false;
+        static int demoNumber = 0;
+
         static void Main()
         {
             screen = Video.SetVideoMode(240, 320);
@@ -149,9 +162,9 @@ namespace Shmup
             sfxTentacleSweep2 = new Sound(sfx + "tentaclesweep2.wav");
             sfxTentacleWarn = new Sound(sfx + "tentaclewarn.wav");
 
-            StartGame();
+            StartIntro();
 
-            Events.KeyboardDown += (s, e) => keys[(int)e.Key] = true;
+            Events.KeyboardDown += (s, e) => KeyDown((int)e.Key);
             Events.KeyboardUp += (s, e) => keys[(int)e.Key] = false;
             Events.Quit += (s, e) => Events.QuitApplication();
             Events.Tick += (s, e) => { Update(); Draw(); };
@@ -182,9 +195,83 @@ namespace Shmup
                 s.Play();
         }
 
-        public static void StartGame()
+        public static void KeyDown(int key)
+        {
+            keys[key] = true;
+            pressed.Add(key);
+        }
+
+        public static void StartIntro()
+        {
+            mode = INTRO;
+            timer = 0;
+            IntroShip.Initialize();
+            texts.Clear();
+            introShips.Clear();
+            pilots.Clear();
+            pilots.Add(new IntroPilot(-10, 250, 0));
+            pilots.Add(new IntroPilot(250, 250, 1));
+            pilots[0].SetDestination(100, 200, 0.5f);
+            pilots[1].SetDestination(140, 200, 0.5f);
+        }
+
+        static void UpdateIntro()
+        {
+            timer++;
+            if (timer == 260)
+                pilots.ForEach(p => p.SetMode(1));
+            if (timer == 320)
+                pilots.ForEach(p => p.SetMode(0));
+            if (timer > 60 && timer % 15 == 0)
+                introShips.Add(new IntroShip(IntroShip.rand.Next(6)));
+            pilots.ForEach(p => p.Update());
+            introShips.ForEach(x => x.Update());
+            introShips.RemoveAll(x => x.delete);
+            if (pressed.Count > 0 || timer >= 600)
+                ShowTitle();
+        }
+
+        public static void ShowTitle()
+        {
+            mode = TITLE;
+            timer = 0;
+            texts.Clear();
+            texts.Add(new Text("1 PLAYER", 88, 180, 0));
+            texts.Add(new Text("2 PLAYERS", 88, 200, 0));
+            cursor = new Text(">", 72, 180 + 20 * choice, 0);
+            texts.Add(cursor);
+        }
+
+        /// <summary>
+        /// Up and Down pick one or two players and Shoot starts; left idle, the title runs the next demo.
+        /// </summary>
+        static void UpdateTitle()
+        {
+            timer++;
+            if (pressed.Contains(kbSpP1_Up))
+                choice = 0;
+            if (pressed.Contains(kbSpP1_Down))
+                choice = 1;
+            cursor.Y = 180 + 20 * choice;
+            if (pressed.Contains(kbSpP1_Shoot))
+                StartGame(choice + 1, -1);
+            else if (timer >= 600)
+            {
+                StartGame(1, demoNumber);
+                demoNumber = (demoNumber + 1) % 3;
+            }
+        }
+
+        /// <summary>
+        /// A demo (whatDemo 0 to 2) plays level whatDemo + 1 by itself; -1 starts a real game.
+        /// </summary>
+        public static void StartGame(int count, int whatDemo)
         {
             master = new Random(0);
+            mode = GAME;
+            timer = 0;
+            demo = whatDemo >= 0;
+            multiplay = count == 2;
             endTimer = 0;
             explosions.Clear();
             particles.Clear();
@@ -192,14 +279,18 @@ namespace Shmup
             powerups.Clear();
             texts.Clear();
             players.Clear();
-            players.Add(new Player(0));
+            if (demo)
+                players.Add(new Player(true, whatDemo));
+            else
+                for (int i = 0; i < count; i++)
+                    players.Add(new Player(i));
             hud.Clear();
             foreach (Player pl in players)
             {
                 hud.Add(new Text("", pl.id * 128, 306, 0));
                 texts.Add(hud[hud.Count - 1]);
             }
-            StartLevel(1);
+            StartLevel(demo ? whatDemo + 1 : 1);
         }
 
         /// <summary>
@@ -230,6 +321,19 @@ namespace Shmup
 
         //-------------------------------------------------------------------------------
         public static void Update()
+        {
+            if (mode == INTRO)
+                UpdateIntro();
+            else if (mode == TITLE)
+                UpdateTitle();
+            else if (demo && (pressed.Count > 0 || ++timer > 2700))
+                ShowTitle();
+            else
+                UpdateGame();
+            pressed.Clear();
+        }
+
+        static void UpdateGame()
         {
             levelTimer++;
             BGY++;
@@ -378,7 +482,7 @@ namespace Shmup
                 }
             }
             if (endTimer > 0 && ++endTimer > 240)
-                StartGame();
+                ShowTitle();
         }
 
         /// <summary>
@@ -437,7 +541,25 @@ namespace Shmup
         static void Draw()
         {
             screen.Fill(Color.Black);
+            if (mode == INTRO)
+            {
+                foreach (IntroShip x in introShips)
+                    Box(x.X, x.Y, 6, 6, Color.Silver);
+                foreach (IntroPilot x in pilots)
+                    Box(x.X, x.Y, 8, 12, x.type == 0 ? Color.DeepSkyBlue : Color.LimeGreen);
+            }
+            if (mode == GAME)
+                DrawGame();
+            // Each glyph is a blank 8x8 cell; spaces are left out so words stand apart.
+            foreach (Text t in texts)
+                for (int i = 0; i < t.text.Length; i++)
+                    if (t.text[i] != ' ')
+                        Box(t.X + t.TX[i], t.Y, 7, 7, Color.White);
+            screen.Update();
+        }
 
+        static void DrawGame()
+        {
             foreach (BGmisc b in bgmisc)
                 Box(b.X, (int)b.y, 16, 16, Color.FromArgb(24, 32, 48));
             foreach (Enemy e in enemies)
@@ -488,12 +610,6 @@ namespace Shmup
                         Box(o.X, o.Y, 6, 8, Color.LightSkyBlue);
 
             Box(0, 300, 240, 20, Color.DimGray);
-            // Each glyph is a blank 8x8 cell; spaces are left out so words stand apart.
-            foreach (Text t in texts)
-                for (int i = 0; i < t.text.Length; i++)
-                    if (t.text[i] != ' ')
-                        Box(t.X + t.TX[i], t.Y, 7, 7, Color.White);
-            screen.Update();
         }
 
         static void Box(int x, int y, int width, int height, Color color)

@@ -9,7 +9,7 @@ namespace Shmup
         public LevelTests()
         {
             Array.Clear(Shmup.keys, 0, Shmup.keys.Length);
-            Shmup.StartGame();
+            Shmup.StartGame(1, -1);
         }
 
         // Spawns the rest of the level's table at once, its boss included.
@@ -128,8 +128,7 @@ namespace Shmup
             Assert.True(pl.Y < -40);
             Assert.Equal(5, Shmup.level);
             PlayTests.StepAlone(300);
-            Assert.Equal(1, Shmup.level);
-            Assert.NotSame(pl, Shmup.players[0]);
+            Assert.Contains(Shmup.texts, t => t.text == "1 PLAYER");
         }
     }
 }

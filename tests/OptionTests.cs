@@ -8,7 +8,7 @@ namespace Shmup
         public OptionTests()
         {
             Array.Clear(Shmup.keys, 0, Shmup.keys.Length);
-            Shmup.StartGame();
+            Shmup.StartGame(1, -1);
             PlayTests.StepAlone(300);
         }
 

@@ -10,7 +10,7 @@ namespace Shmup
         public PlayTests()
         {
             Array.Clear(Shmup.keys, 0, Shmup.keys.Length);
-            Shmup.StartGame();
+            Shmup.StartGame(1, -1);
         }
 
         internal static void Step(int ticks)
@@ -132,8 +132,7 @@ namespace Shmup
             pl.lives = 0;
             ShootAt(pl);
             StepAlone(300);
-            Assert.NotSame(pl, Shmup.players[0]);
-            Assert.Equal(2, Shmup.players[0].lives);
+            Assert.Contains(Shmup.texts, t => t.text == "1 PLAYER");
         }
 
         [Fact]
