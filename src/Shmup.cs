@@ -393,7 +393,7 @@ namespace Shmup
                 p.Update();
                 if (p.type >= 4 || p.delete)
                     continue;
-                Enemy e = enemies.Find(en => en.lives > 0 && !en.delete && en.CheckCollision(p.X, p.Y, p.width, p.height));
+                Enemy e = enemies.Find(en => Living(en) && en.CheckCollision(p.X, p.Y, p.width, p.height));
                 if (e != null)
                     Hit(e, p);
             }
@@ -403,7 +403,7 @@ namespace Shmup
                 // Only the middle 6x6 of the 18x18 ship can be hit, and only once it is in play.
                 int hx = pl.X + 6, hy = pl.Y + 6;
                 if (pl.deathtimer == 0 && (proj.Exists(p => p.type >= 4 && Overlap(p.X, p.Y, p.width, p.height, hx, hy, 6, 6))
-                    || enemies.Exists(e => e.lives > 0 && !e.delete && e.CheckCollision(hx, hy, 6, 6))
+                    || enemies.Exists(e => Living(e) && e.CheckCollision(hx, hy, 6, 6))
                     || walls.Exists(w => w.CheckCollision(hx, hy - BGY, 6, 6))
                     || enemies.Exists(e => e.tentacles.Exists(t => t.GetSubSegments().Exists(g => g.visibleAndLethal && Overlap(g.X, g.Y, 22, 22, hx, hy, 6, 6))))))
                 {
@@ -523,13 +523,18 @@ namespace Shmup
             foreach (Enemy e in enemies)
             {
                 double d = Math.Pow(e.X + e.width / 2 - x, 2) + Math.Pow(e.Y + e.height / 2 - y, 2);
-                if (e.lives > 0 && !e.delete && d < best)
+                if (Living(e) && d < best)
                 {
                     best = d;
                     nearest = e;
                 }
             }
             return nearest;
+        }
+
+        static bool Living(Enemy e)
+        {
+            return e.lives > 0 && !e.delete;
         }
 
         static bool Overlap(int x1, int y1, int w1, int h1, int x2, int y2, int w2, int h2)

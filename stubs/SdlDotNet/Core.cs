@@ -26,7 +26,8 @@ namespace SdlDotNet.Core
         public static void Run()
         {
             running = true;
-            int next = Sdl.SDL_GetTicks();
+            int start = Sdl.SDL_GetTicks();
+            int ticks = 0;
             while (running)
             {
                 Sdl.SDL_Event e;
@@ -43,12 +44,14 @@ namespace SdlDotNet.Core
                     break;
                 if (Tick != null)
                     Tick(null, new TickEventArgs());
-                next += 1000 / TargetFps;
-                int wait = next - Sdl.SDL_GetTicks();
+                int wait = start + ++ticks * 1000 / TargetFps - Sdl.SDL_GetTicks();
                 if (wait > 0)
                     Sdl.SDL_Delay(wait);
                 else
-                    next = Sdl.SDL_GetTicks();
+                {
+                    start = Sdl.SDL_GetTicks();
+                    ticks = 0;
+                }
             }
             Sdl.SDL_Quit();
         }
