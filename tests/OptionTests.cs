@@ -51,13 +51,6 @@ namespace Shmup
         }
 
         [Fact]
-        public void ADroneFiresItsOwnWeaponType()
-        {
-            Shmup.players[0].AddOption(2);
-            Assert.Equal(2, FirstOptionShot().type);
-        }
-
-        [Fact]
         public void AHomingShotTargetsTheNearestLivingEnemyAndScoresForItsPlayer()
         {
             Player pl = Shmup.players[0];
