@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Xunit;
 
@@ -8,8 +7,7 @@ namespace Shmup
     {
         public LevelTests()
         {
-            Array.Clear(Shmup.keys, 0, Shmup.keys.Length);
-            Shmup.StartGame(1, -1);
+            PlayTests.NewGame();
         }
 
         // Spawns the rest of the level's table at once, its boss included.

@@ -1,4 +1,3 @@
-using System;
 using Xunit;
 
 namespace Shmup
@@ -7,8 +6,7 @@ namespace Shmup
     {
         public OptionTests()
         {
-            Array.Clear(Shmup.keys, 0, Shmup.keys.Length);
-            Shmup.StartGame(1, -1);
+            PlayTests.NewGame();
             PlayTests.StepAlone(300);
         }
 

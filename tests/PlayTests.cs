@@ -9,6 +9,11 @@ namespace Shmup
     {
         public PlayTests()
         {
+            NewGame();
+        }
+
+        internal static void NewGame()
+        {
             Array.Clear(Shmup.keys, 0, Shmup.keys.Length);
             Shmup.StartGame(1, -1);
         }
