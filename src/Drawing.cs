@@ -5,10 +5,11 @@ using System.Collections.Generic;
 namespace Shmup {
     public class Drawable {
         /// <summary>
-        /// Higher values sort later. This getter always returns 0, so subclasses must override it
-        /// for ordering to have any effect.
+        /// Higher values sort later. This getter returns the assigned depth, 0 by default, so
+        /// subclasses override it for ordering to have any effect.
         /// </summary>
-        public virtual int drawDepth {get{return 0;}set{drawDepth = value;}} // The lowest values will be drawn at the bottom (top of z-order)
+        public virtual int drawDepth {get{return depth;}set{depth = value;}} // The lowest values will be drawn at the bottom (top of z-order)
+        int depth = 0;
         public int drawX = 0;
         public int drawY = 0;
     }

@@ -29,9 +29,7 @@ namespace Shmup
 			}
 			set
 			{
-				// This setter assigns the property to itself, so any call would recurse without
-				// end.
-				drawDepth = value;
+				base.drawDepth = value;
 			}
 		}
 		public int lives = 12;

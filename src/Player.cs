@@ -100,7 +100,7 @@ namespace Shmup
 
             set
             {
-                drawDepth = value;
+                base.drawDepth = value;
             }
         }
         //-------------------------------------------------------------------------------

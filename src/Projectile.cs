@@ -14,9 +14,7 @@ namespace Shmup
             // Depth grows as the shot's centre moves up the 300-pixel-tall field; type 7 is pushed
             // 40 lower so it sorts behind other sprites.
             get { if (type == 7) return (int)(300 - (y + height / 2)) - 40; else return (int)(300 - (y + height / 2)); }
-            // Assigning drawDepth calls this same setter again, so any write recurses until the
-            // stack overflows.
-            set { drawDepth = value; }
+            set { base.drawDepth = value; }
         }
         #region Variables
 

@@ -14,7 +14,7 @@ namespace Shmup
         {
             // The +32 makes shards sort deeper than projectiles at the same y.
             get { return (int)((300 + 32) - (y + height / 2)); }
-            set { drawDepth = value; }
+            set { base.drawDepth = value; }
         }
         #region Variables
 

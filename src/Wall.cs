@@ -15,7 +15,7 @@ namespace Shmup
         public override int drawDepth
         {
             get { return (int)(300 - (y + Shmup.BGY) - 88) + 135; }
-            set { drawDepth = value; }
+            set { base.drawDepth = value; }
         }
         public bool delete = false;
 
