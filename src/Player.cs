@@ -459,7 +459,10 @@ namespace Shmup
                         }
                     }
                 }
-                option.Add(new Option(id, weapon));
+                else
+                {
+                    option.Add(new Option(id, weapon));
+                }
 
                 return true;
             }

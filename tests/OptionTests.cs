@@ -46,6 +46,11 @@ namespace Shmup
             Assert.NotNull(shot);
             Assert.Equal(1, shot.type);
             Assert.Equal(0, shot.shooter);
+
+            // A second pick-up of the same type adds one more drone.
+            Shmup.powerups.Add(new Powerup(1, pl.X + 3, pl.Y + 3));
+            PlayTests.StepAlone(1);
+            Assert.Equal(2, pl.option.Count);
         }
 
         [Fact]
