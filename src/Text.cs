@@ -57,7 +57,7 @@ namespace Shmup
 						c = 7;
 						r = 7;
 					}
-					while (count < j && count < 63) {
+					else while (count < j && count < 63) {
 						if (++c >= 8) {
 							r++;
 							c = 0;
