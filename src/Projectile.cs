@@ -168,13 +168,13 @@ namespace Shmup
             }
             if (type == 3 && target != null)
             {
-                // judge is normalised to 0..360; when the two angles differ by more than 180, one
+                // judge is normalised to 0..360; while the two angles differ by more than 180, one
                 // of them is lifted by 360 so the 10-degree step takes the shorter way round.
                 // angle itself is never wrapped back, so it can keep growing across turns.
                 double judge = (GetDirections(x + width / 2, y + height / 2, target.X + target.width / 2, target.Y + target.height / 2) + 360) % 360;
-                if (angle - judge > 180)
+                while (angle - judge > 180)
                     judge += 360;
-                if (judge - angle > 180)
+                while (judge - angle > 180)
                     angle += 360;
                 if (judge < angle)
                     angle -= 10;
