@@ -258,9 +258,7 @@ namespace Shmup
 			}
 			//Make the game know its X and Y positions
 			x = Xpos - width / 2;
-			// Width is used for both offsets, so a type whose height differs from its width is not
-			// centred vertically.
-			y = Ypos - width / 2;
+			y = Ypos - height / 2;
 			X = (int)x;
 			Y = (int)y;
 			//Initialize variables
