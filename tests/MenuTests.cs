@@ -116,13 +116,11 @@ namespace Shmup
             Assert.Equal(230, p2.Score);
 
             p1.lives = 0;
-            Shmup.StaticProcreate(4, p1.X + 9, p1.Y + 6, 270, 0, 2);
-            PlayTests.Step(1);
+            PlayTests.ShootAt(p1);
             Assert.Equal(-1, p1.lives);
             Assert.DoesNotContain(Shmup.texts, t => t.text == "GAME OVER");
             p2.lives = 0;
-            Shmup.StaticProcreate(4, p2.X + 9, p2.Y + 6, 270, 0, 2);
-            PlayTests.Step(1);
+            PlayTests.ShootAt(p2);
             Assert.Contains(Shmup.texts, t => t.text == "GAME OVER");
         }
     }

@@ -35,7 +35,7 @@ namespace Shmup
             }
         }
 
-        static void ShootAt(Player pl)
+        internal static void ShootAt(Player pl)
         {
             Shmup.StaticProcreate(4, pl.X + 9, pl.Y + 6, 270, 0, 2);
             Step(1);
