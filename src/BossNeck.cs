@@ -26,9 +26,9 @@ namespace Shmup {
 		/// </summary>
 		public void Update(double bossX, double bossY, int bossAltitude){
 			// Altitude is spread the same way, from -10 at segment 0 towards the boss altitude.
-			altitude = -10 + (int)((float)(bossAltitude + 10) / (float)totalSegments * segment);
-			x = (bossX - 107) / (float)totalSegments * segment + 107;
-			y = (bossY - 52 + 20) / (float)totalSegments * segment + 52 + 10;
+			altitude = -10 + (int)((float)(bossAltitude + 10) / totalSegments * segment);
+			x = (bossX - 107) / totalSegments * segment + 107;
+			y = (bossY - 52 + 20) / totalSegments * segment + 52 + 10;
 			
 			X = (int)x;
 			Y = (int)y;

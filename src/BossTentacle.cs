@@ -384,7 +384,7 @@ namespace Shmup {
 			}
 			
 			if (!theLast){
-				anim = (int)((float)segment / 11f * 3);
+				anim = (int)(segment / 11f * 3);
 			} else {
 				anim = 3;
 			}
@@ -406,14 +406,14 @@ namespace Shmup {
 			// hidden (-10) until its own start tick.
 			int totalTimer = deathTimer - deathTimer / totalSegments * (segment+1);
 			
-			int tempValue = (int)((deathTimer / totalSegments + 1) * ((float)segment / (float)totalSegments));
+			int tempValue = (int)((deathTimer / totalSegments + 1) * ((float)segment / totalSegments));
 			totalTimer = totalTimer + tempValue;
 			
 			if (initSequenceTimer < totalTimer) {
 				altitude = -10; // hide
 			} else {
 				altitude = (int)(((altitude + 10) * ((initSequenceTimer - totalTimer) / (float)deathTimer)) * 
-				                   ((float)deathTimer / (float)(deathTimer - totalTimer))) - 10;
+				                   ((float)deathTimer / (deathTimer - totalTimer))) - 10;
 			}
 			
 			altitude += (int)((totalSegments - segment) * 0.2);

@@ -843,8 +843,8 @@ namespace Shmup
 						{
 							if (x > 120 - width/2)x -= 1;
 							if (x < 120 - width/2)x += 1;
-							if (y > (double)initY - 3 && timer % 5 == 0)y -= 1;
-							if (y < (double)initY - 3 && timer % 5 == 0)y += 1;
+							if (y > initY - 3 && timer % 5 == 0)y -= 1;
+							if (y < initY - 3 && timer % 5 == 0)y += 1;
 							lives = -5;
 							frame = 10;
 							realframe = 10;
@@ -869,7 +869,7 @@ namespace Shmup
 							}
 							// Maps the 0 to 40 pixel drop onto altitude 19 to 0 for the neck,
 							// rounding to nearest.
-							altitude = 19 - (int)(((double)(y - initY))/40 * 19 + 0.5);
+							altitude = 19 - (int)((y - initY)/40 * 19 + 0.5);
 							lives = -5;
 						}
 						// From here lives is below -240, the value other code can take as

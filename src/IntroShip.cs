@@ -25,8 +25,8 @@ namespace Shmup
 
             // Angle is (side + 0.5) sixths of a turn. The vertical speed is halved and given a
             // downward bias of 0.3.
-            xs = Math.Cos(-((double)(side + 0.5) / 6d) * Math.PI * 2) * 0.6;
-            ys = Math.Sin(-((double)(side + 0.5) / 6d) * Math.PI * 2) * 0.6 * 0.5 + 0.3;
+            xs = Math.Cos(-((side + 0.5) / 6d) * Math.PI * 2) * 0.6;
+            ys = Math.Sin(-((side + 0.5) / 6d) * Math.PI * 2) * 0.6 * 0.5 + 0.3;
 
             x = 120 + xs * 12;
             y = 122 + ys * 12;
