@@ -406,8 +406,7 @@ namespace Shmup {
 			// hidden (-10) until its own start tick.
 			int totalTimer = deathTimer - deathTimer / totalSegments * (segment+1);
 			
-			int tempValue = (int)((deathTimer / totalSegments + 1) * ((float)segment / totalSegments));
-			totalTimer = totalTimer + tempValue;
+			totalTimer += (int)((deathTimer / totalSegments + 1) * ((float)segment / totalSegments));
 			
 			if (initSequenceTimer < totalTimer) {
 				altitude = -10; // hide

@@ -715,8 +715,7 @@ namespace Shmup
 								{
 									if (s == 121)Shmup.PlaySound(Shmup.sfxLaser);
 									frame = 6;
-									int bullframe = (s - 121)%7;
-									if (bullframe < 6)frame = 8;
+									if ((s - 121)%7 < 6)frame = 8;
 									if (s < 192)
 									{
 										proX = 38;

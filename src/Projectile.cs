@@ -25,8 +25,7 @@ namespace Shmup
         /// </summary>
         bool LaserCount()
         {
-            int x = laserCounter++;
-            return ((x) % 8) < 2;
+            return laserCounter++ % 8 < 2;
         }
         public int damage = 0;
         public int X = 0;
