@@ -10,7 +10,7 @@ namespace Shmup {
 	/// </summary>
 	class BossTentacle {
 		const int TENTACLE_MAX_HEALTH = 1200;
-		const int SPRALL_TIME = 55;
+		const int SPRAWL_TIME = 55;
 		
 		BossTentacle subsegment = null;
 		public BossTentacle parentSegment = null;
@@ -291,9 +291,9 @@ namespace Shmup {
 					}
 				}
 			} else {
-				// After collapse, attackTime counts up. For the first SPRALL_TIME ticks the
+				// After collapse, attackTime counts up. For the first SPRAWL_TIME ticks the
 				// tentacle jitters, and after that it sprawls to its final pose.
-				if (attackTime < SPRALL_TIME){
+				if (attackTime < SPRAWL_TIME){
 					if (attackTime % 5 == 0) {
 						targetDirection = 81 + rand.Next(18);
 					}
@@ -310,12 +310,12 @@ namespace Shmup {
 					{
 						// Between relative ticks 112 and 150, every fourth tick is repeated, which
 						// slows that stretch of the animation.
-						if (attackTime - SPRALL_TIME > 112 && attackTime - SPRALL_TIME < 150 && attackTime % 4 == 0)
+						if (attackTime - SPRAWL_TIME > 112 && attackTime - SPRAWL_TIME < 150 && attackTime % 4 == 0)
 						{
 							attackTime++;
 						}
 						
-						int relAttackTime = attackTime - SPRALL_TIME;
+						int relAttackTime = attackTime - SPRAWL_TIME;
 						
 						if (relAttackTime < 160){
 							float normal = 1;
@@ -417,23 +417,23 @@ namespace Shmup {
 			
 			altitude += (int)((totalSegments - segment) * 0.2);
 			
-			if (dead && !(attackTime < SPRALL_TIME)){
+			if (dead && !(attackTime < SPRAWL_TIME)){
 				float animCounter = 1;
 
 				if (id == 0 || id == 3)
 				{
-					if (attackTime - SPRALL_TIME < 200)
+					if (attackTime - SPRAWL_TIME < 200)
 					{
-						animCounter = (attackTime - SPRALL_TIME) / 200f;
+						animCounter = (attackTime - SPRAWL_TIME) / 200f;
 					}
 
 					altitude = (int)(-10 + ((altitude + 10) * (1 - animCounter)));
 				}
 				else
 				{
-					if (attackTime - SPRALL_TIME < 160)
+					if (attackTime - SPRAWL_TIME < 160)
 					{
-						animCounter = (attackTime - SPRALL_TIME) / 160f;
+						animCounter = (attackTime - SPRAWL_TIME) / 160f;
 					}
 					
 					altitude = (int)(-12 + ((altitude + 12) * (1 - animCounter)));

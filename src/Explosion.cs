@@ -16,7 +16,7 @@ namespace Shmup
 		//Auto explosions only:
 		public bool delete = false;
 		public int flip = 0;
-		public int Dubble = 1;
+		public int scale = 1;
 		/// <summary>
 		/// A time-seeded Random, so explosions made in the same tick can share a flip.
 		/// </summary>
@@ -30,7 +30,7 @@ namespace Shmup
 			type = Type;
 			X = x;
 			Y = y;
-			Dubble = Scale;
+			scale = Scale;
 			flip = rand.Next(3);
 			if (type == 0)//Normal
 			{
@@ -52,8 +52,8 @@ namespace Shmup
 			}
 			// Scale multiplies the sprite, so the offset keeps the explosion centred on the given
 			// point.
-			X -= width*Dubble/2;
-			Y -= width*Dubble/2;
+			X -= width*scale/2;
+			Y -= width*scale/2;
 		}
 		public void Update()
 		{

@@ -37,7 +37,7 @@ namespace Shmup
 
         public int weapon = 0;
 
-        private int shoetimer = 0;
+        private int shoottimer = 0;
         private int shootspeed = 5;
 
         public int deathtimer = 200;
@@ -161,7 +161,7 @@ namespace Shmup
             }
         }
         //-------------------------------------------------------------------------------
-        public void Update(bool levelclear, int playrs)
+        public void Update(bool levelclear, int players)
         {
             // The value 2 only marks the first update; seeding with id puts two players on
             // opposite phases.
@@ -204,8 +204,8 @@ namespace Shmup
                 {
                     ys = -2.5;
                     // Spreads players apart in two-player games, e.g. id 0 at x 87 and id 1 at x
-                    // 137; with one player (playrs 1) the offset is zero.
-                    x = 112 + ((-25+50*id) * (playrs-1));
+                    // 137; with one player (players 1) the offset is zero.
+                    x = 112 + ((-25+50*id) * (players-1));
                 }
 
                 if (deathtimer < 150)
@@ -241,9 +241,9 @@ namespace Shmup
                 }
                 else
                 {
-                    if (shoetimer > 0)
+                    if (shoottimer > 0)
                     {
-                        shoetimer--;
+                        shoottimer--;
                     }
 
                     if (deathtimer > 0)
@@ -321,9 +321,9 @@ namespace Shmup
 
                         if (kbShoot)
                         {
-                            if (shoetimer == 0)
+                            if (shoottimer == 0)
                             {
-                                shoetimer = shootspeed;
+                                shoottimer = shootspeed;
                                 shoot = true;
                             }
                             wannaShoot = true;

@@ -603,7 +603,7 @@ namespace Shmup
                     Box(sh.X, sh.Y - (int)sh.height, 3, 3, Color.Gray);
             }
             foreach (Explosion x in explosions)
-                Box(x.X, x.Y, x.width * x.Dubble, x.width * x.Dubble, Color.DarkOrange);
+                Box(x.X, x.Y, x.width * x.scale, x.width * x.scale, Color.DarkOrange);
             foreach (Particle x in particles)
                 Box(x.X, x.Y, x.size, x.size, x.color);
             foreach (Powerup x in powerups)
