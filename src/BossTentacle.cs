@@ -401,18 +401,18 @@ namespace Shmup {
 				altitude = (32 - (Y - y_offset)) / 3 + segment;
 			}
 			
-			int deathTimer = 200; 
+			int introTime = 200; 
 			// Uses the same base-first schedule as the visibility check, so each segment stays
 			// hidden (-10) until its own start tick.
-			int totalTimer = deathTimer - deathTimer / totalSegments * (segment+1);
+			int totalTimer = introTime - introTime / totalSegments * (segment+1);
 			
-			totalTimer += (int)((deathTimer / totalSegments + 1) * ((float)segment / totalSegments));
+			totalTimer += (int)((introTime / totalSegments + 1) * ((float)segment / totalSegments));
 			
 			if (initSequenceTimer < totalTimer) {
 				altitude = -10; // hide
 			} else {
-				altitude = (int)(((altitude + 10) * ((initSequenceTimer - totalTimer) / (float)deathTimer)) * 
-				                   ((float)deathTimer / (deathTimer - totalTimer))) - 10;
+				altitude = (int)(((altitude + 10) * ((initSequenceTimer - totalTimer) / (float)introTime)) * 
+				                   ((float)introTime / (introTime - totalTimer))) - 10;
 			}
 			
 			altitude += (int)((totalSegments - segment) * 0.2);
