@@ -97,7 +97,7 @@ namespace Shmup {
 					{
 						// While the attack winds down over its last 45 ticks, the pull toward the
 						// parent fades out, so the sweep blends back into the idle wave.
-						direction += (tempParentDirection - direction) * 0.4f * (attackTime / 45f); // added multiplier (attackTime / 45); 
+						direction += (tempParentDirection - direction) * 0.4f * (attackTime / 45f);
 					}
 					else
 					{
