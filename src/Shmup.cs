@@ -345,10 +345,10 @@ namespace Shmup
             if (level == 2)
             {
                 double top = walls.Count == 0 ? 300 : walls[walls.Count - 1].y;
-                for (; top + BGY > -28; top -= 28)
+                for (; top + BGY > -Wall.height; top -= Wall.height)
                 {
-                    walls.Add(new Wall(0, top - 28));
-                    walls.Add(new Wall(6, top - 28));
+                    walls.Add(new Wall(0, top - Wall.height));
+                    walls.Add(new Wall(6, top - Wall.height));
                 }
                 foreach (Wall w in walls)
                     w.delete = w.y + BGY > 300;
