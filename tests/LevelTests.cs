@@ -88,7 +88,7 @@ namespace Shmup
             BossTentacle tentacle = boss.tentacles[1];
             BossTentacle segment = tentacle.GetSubSegments().Last();
             Projectile shot = Shmup.StaticProcreate(1, segment.X + 11, segment.Y + 6, 90, 0, 0);
-            Projectile enemyShot = Shmup.StaticProcreate(5, segment.X + 11, segment.Y + 6, 90, 0, 2);
+            Shmup.StaticProcreate(5, segment.X + 11, segment.Y + 6, 90, 0, 2);
             PlayTests.StepAlone(1, boss);
             Assert.True(shot.delete);
             Assert.Equal(1200 - (int)(14 * 0.775 + 8 + 0.5) + 1, tentacle.health);
