@@ -5,8 +5,8 @@ using System.Collections.Generic;
 namespace Shmup {
     public class Drawable {
         /// <summary>
-        /// Higher values sort later. This getter returns the assigned depth, 0 by default, so
-        /// subclasses override it for ordering to have any effect.
+        /// Higher values sort later. This getter returns the assigned depth, 0 by default;
+        /// subclasses override it to sort by their position.
         /// </summary>
         public virtual int drawDepth {get{return depth;}set{depth = value;}} // The lowest values will be drawn at the bottom (top of z-order)
         int depth = 0;
