@@ -445,12 +445,10 @@ namespace Shmup
 
             if ((regcount < 5)&&(type!=0))
             {
-                // When the type already has drones, one more is added here and the rest have t
-                // reset so the group stays in step; picking up a new type adds one.
+                // When the type already has drones, their t is reset so the group stays in step
+                // with the one added below.
                 if (regcount != 0)
                 {
-                    option.Add(new Option(id, weapon));
-
                     for (int i = 0; i < option.Count; i++)
                     {
                         if (option[i].weapon == weapon)
@@ -459,10 +457,7 @@ namespace Shmup
                         }
                     }
                 }
-                else
-                {
-                    option.Add(new Option(id, weapon));
-                }
+                option.Add(new Option(id, weapon));
 
                 return true;
             }
